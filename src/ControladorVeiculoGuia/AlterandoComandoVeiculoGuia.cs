@@ -34,7 +34,7 @@ namespace Solribex.Maquina.Controladores.CasosDeUso.Veiculo.ControladorVeiculoGu
         /// Fixed controller type: every request here is resolved as a guide-vehicle controller,
         /// whatever device identity it carries.
         /// </summary>
-        private const IdentidadeTipoControladorVeiculo IdentidadeTipoControlador = IdentidadeTipoControladorVeiculo.ControladorVeiculoGuia;
+        private const IdentidadeTipoControladorVeiculo IdentidadeTipoControlador = IdentidadeTipoControladorVeiculo.Guia;
 
         public async Task<AvisosControlador> Handle(AlterarComandoControlador<ComandoVeiculoGuia> request,
                                                     EventPublisher eventPublisher,

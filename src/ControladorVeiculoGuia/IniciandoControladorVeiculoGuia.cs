@@ -4,8 +4,6 @@ using Ardalis.SmartEnum;
 
 using Solribex.Dominio.Mensagens.ModuloCapacidade.Dados;
 using Solribex.Framework.Aplicacao.Messaging;
-using Solribex.Maquina.Cadastro.DominioCapacidade.Mensagens.ModuloCapacidade.Indicadores;
-using Solribex.Maquina.Cadastro.DominioCapacidade.Mensagens.ModuloCapacidade.Sensores;
 using Solribex.Maquina.Cadastro.DominioControlador.Mensagens.ModuloBase.DispositivosControlando;
 using Solribex.Maquina.Cadastro.DominioControlador.Mensagens.ModuloVeiculo.Alarmes;
 using Solribex.Maquina.Cadastro.DominioControlador.Mensagens.ModuloVeiculo.DispositivosAplicando;
@@ -14,9 +12,7 @@ using Solribex.Maquina.Cadastro.DominioControlador.Mensagens.ModuloVeiculo.Indic
 using Solribex.Maquina.Cadastro.DominioControlador.Mensagens.ModuloVeiculo.Sensores;
 using Solribex.Maquina.Cadastro.DominioControlador.Mensagens.ModuloVeiculo.TiposAplicacao;
 using Solribex.Maquina.Cadastro.DominioControlador.Mensagens.ModuloVeiculo.TiposControlador;
-using Solribex.Maquina.Cadastro.DominioControlador.Mensagens.ModuloVeiculo.TiposEquipamento;
 using Solribex.Maquina.Controladores.Mensagens.Controladores;
-using Solribex.Maquina.Controladores.Mensagens.Guia.ControlandoGuia;
 using Solribex.Maquina.Controladores.Mensagens.Veiculo.ControlandoVeiculoGuia;
 using Solribex.Maquina.Controladores.Modelo.AgregadoControladores;
 using Solribex.Maquina.Controladores.Modelo.AgregadoControladoresEspecificos;
@@ -25,7 +21,8 @@ using Solribex.Maquina.Embarcado.Componentes.Mensagens.ModuloBasico.SensoresPosi
 using Solribex.Maquina.Embarcado.Componentes.Mensagens.ModuloBasico.SensoresPosicao.Dados;
 using Solribex.Maquina.Embarcado.Componentes.Mensagens.ModuloBasico.SensoresPosicaoPreciso;
 using Solribex.Maquina.Embarcado.Componentes.Mensagens.ModuloBasico.SensoresPosicaoPreciso.Dados;
-using Solribex.Mathematics.Model.Dimensions;
+using Length = Solribex.Mathematics.Model.Dimensions.Length;
+using Time = Solribex.Mathematics.Model.Dimensions.Time;
 using Solribex.Mathematics.Model.Geographic;
 
 namespace Solribex.Maquina.Controladores.CasosDeUso.Veiculo.ControladorVeiculoGuia

@@ -23,13 +23,13 @@ namespace Solribex.Maquina.Controladores.CasosDeUso.Veiculo.ControladorVeiculoGu
         /// This value is cast to a byte when building the key, so it must fit in a byte to stay
         /// distinct.
         /// </summary>
-        private const IdentidadeTipoControladorVeiculo IdentidadeTipoControlador = IdentidadeTipoControladorVeiculo.ControlandoVeiculoGuia;
+        private const IdentidadeTipoControladorVeiculo IdentidadeTipoControlador = IdentidadeTipoControladorVeiculo.Guia;
         public ObtendoComandoVeiculoGuia(RepositorioControlador<MetasSensorVeiculo, MetasAlarmeVeiculo, MetasIndicadorVeiculo, ParametroTipoAplicacaoVeiculo, IndicadoresVeiculo, SensoresVeiculo, ComandoVeiculo> repositorioControlador)
         {
             this.repositorioControlador = repositorioControlador;
         }
 
-        public async override Task<Result<ComandoVeiculoGuia, AvisosControlador>> Handle(ObterComandoControlador<ComandoVeiculoGuia> request, CancellationToken cancellationToken)
+        public async Task<Result<ComandoVeiculoGuia, AvisosControlador>> Handle(ObterComandoControlador<ComandoVeiculoGuia> request, CancellationToken cancellationToken)
         {
             // The lookup key pairs the device with the vehicle application and the
             // guidance-vehicle controller type, so a controller of another type on the same device

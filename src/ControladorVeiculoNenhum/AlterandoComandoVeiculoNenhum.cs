@@ -12,7 +12,7 @@ using Solribex.Maquina.Controladores.Modelo.AgregadoControladores;
 using Solribex.Maquina.Controladores.Modelo.AgregadoControladoresEspecificos;
 using Solribex.Maquina.Mensagens.ModuloControlador.DispositivosControlando.Dados;
 using Solribex.Maquina.Mensagens.ModuloControlador.TiposControlador.Dados;
-using static Solribex.Maquina.Controladores.Mensagens.Controladores.Eventos;
+using Solribex.Maquina.Controladores.Mensagens.Controladores.Eventos;
 
 namespace Solribex.Maquina.Controladores.CasosDeUso.Veiculo.ControladorVeiculoNenhum;
 

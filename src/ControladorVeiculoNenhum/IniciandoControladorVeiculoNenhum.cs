@@ -11,7 +11,6 @@ using Solribex.Maquina.Cadastro.DominioControlador.Mensagens.ModuloBase.Disposit
 using Solribex.Maquina.Cadastro.DominioControlador.Mensagens.ModuloBase.DispositivosControlando;
 using Solribex.Maquina.Controladores.Modelo.AgregadoControladores;
 using Solribex.Maquina.Controladores.Modelo.AgregadoControladoresEspecificos;
-using Solribex.Maquina.Controladores.Modelo.AgregadoControladoresEspecificos.Adaptador.ControladorVeiculo;
 using Solribex.Maquina.Controladores.Modelo.AgregadoDispositivosAplicando;
 using Solribex.Maquina.Controladores.Mensagens.Controladores;
 using Solribex.Maquina.Controladores.Mensagens.Veiculo.ControlandoVeiculoNenhum;
@@ -36,7 +35,7 @@ namespace Solribex.Maquina.Controladores.CasosDeUso.Veiculo.ControladorVeiculoNe
 internal sealed class IniciandoControladorVeiculoNenhum(Bus bus, ServicoControladorEspecificoFabrica<MetasSensorVeiculo, MetasAlarmeVeiculo, MetasIndicadorVeiculo,ParametroTipoAplicacaoVeiculo, IndicadoresVeiculo, SensoresVeiculo, ComandoVeiculo> fabricaControladorEspecifico, ServicoControlador<MetasSensorVeiculo, MetasAlarmeVeiculo, MetasIndicadorVeiculo, ParametroTipoAplicacaoVeiculo, IndicadoresVeiculo, SensoresVeiculo, ComandoVeiculo> repositorioControlador)
                 : CommandHandler<IniciarControlador<AvisosVeiculoNenhum>,AvisosVeiculoNenhum>
 {
-    private const IdentidadeTipoControladorVeiculo IdentidadeTipoControlador = IdentidadeTipoControladorVeiculo.ControlandoVeiculoNenhum;
+    private const IdentidadeTipoControladorVeiculo IdentidadeTipoControlador = IdentidadeTipoControladorVeiculo.Nenhum;
 
     public async Task<AvisosVeiculoNenhum> Handle(IniciarControlador<AvisosVeiculoNenhum> request, EventPublisher eventPublisher, CancellationToken cancellationToken)
     {

@@ -1,0 +1,3 @@
+namespace Solribex.Maquina.Cadastro.DominioControlador.Mensagens.ModuloVeiculo.Alarmes;
+
+public sealed class MetasAlarmeVeiculo;

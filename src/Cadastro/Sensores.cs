@@ -1,0 +1,5 @@
+namespace Solribex.Maquina.Cadastro.DominioControlador.Mensagens.ModuloVeiculo.Sensores;
+
+public sealed class MetasSensorVeiculo;
+
+public sealed class SensoresVeiculo;

@@ -1,0 +1,3 @@
+namespace Solribex.Framework.Modelo;
+
+public abstract class DomainEvent;

@@ -1,0 +1,3 @@
+namespace Solribex.Mathematics.Model.Dimensions.Length;
+
+public readonly record struct Metre(double Value);

@@ -1,0 +1,3 @@
+namespace Solribex.Mathematics.Model.Dimensions.PlaneAngle;
+
+public readonly record struct ArcDegree(double Value);

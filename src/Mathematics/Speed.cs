@@ -1,0 +1,3 @@
+namespace Solribex.Mathematics.Model.Dimensions.Speed;
+
+public readonly record struct KilometrePerHour(double Value);

@@ -1,0 +1,5 @@
+namespace Solribex.Maquina.Mensagens.ModuloEmbarcado.Microcontroladores.Dados;
+
+public sealed record IdentidadeMicrocontrolador(Guid Valor);
+
+public sealed record IdentidadeEletronica(Guid Valor);

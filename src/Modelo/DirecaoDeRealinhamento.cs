@@ -1,0 +1,7 @@
+namespace Solribex.Maquina.Controladores.Modelo;
+
+public enum DirecaoDeRealinhamento
+{
+    Esquerda,
+    Direita
+}
