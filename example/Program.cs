@@ -30,16 +30,16 @@ provider.GetRequiredService<ServidorCadastro>().RegistrarDispositivo(dispositivo
 provider.GetRequiredService<DispositivoSensoresPosicao>().AdicionarSensor(microcontrolador, new SensorPosicao(new IdentidadeComponente(Guid.NewGuid()),
     new ConfiguracaoSensorPosicao(1, 10, new PositionUtm2D(new Metre(0), new Metre(0)), 0.5, 0.5, 0.1)));
 
-var iniciado = await bus.Send(new IniciarControlador<AvisosVeiculoGuia>(dispositivo, dispositivo, Guid.NewGuid(), false), cancellationToken);
+var iniciado = await bus.Send(new IniciarControlador<AvisosVeiculoGuia>(dispositivo, dispositivo, Guid.NewGuid(), false), cancellationToken).NoSync();
 Console.WriteLine($"IniciarControlador: {iniciado.Name}");
 
 var identidade = new IdentidadeDispositivoControlando(dispositivo,
     new IdentidadeTipoControlador(FabricaIdentidadeTipoAplicacao.Veiculo, (byte)IdentidadeTipoControladorVeiculo.Guia));
 var linhaAb = new GeoPolyLine2D("AB 1", [new Position2D(0, 0), new Position2D(0, 100)]);
-var criada = await bus.Send(new ComandoVeiculoCriarLinhaAb(identidade, linhaAb), cancellationToken);
+var criada = await bus.Send(new ComandoVeiculoCriarLinhaAb(identidade, linhaAb), cancellationToken).NoSync();
 Console.WriteLine($"ComandoVeiculoCriarLinhaAb: {criada.Name}");
 
-var comando = await bus.Send(new ObterComandoControlador<ComandoVeiculoGuia>(dispositivo), cancellationToken);
+var comando = await bus.Send(new ObterComandoControlador<ComandoVeiculoGuia>(dispositivo), cancellationToken).NoSync();
 if (comando.TryGetValue(out var comandoVeiculoGuia, out var aviso))
     Console.WriteLine($"Linha AB lida: {comandoVeiculoGuia.LinhaAb?.Nome} {string.Join(" ", comandoVeiculoGuia.LinhaAb?.Pontos ?? [])}");
 else
