@@ -200,7 +200,7 @@ public sealed class ServicoControladorEspecificoVeiculoFabrica(
         return Alterar(identidade, async (controlador, especifico) =>
         {
             await alteracao(controlador, especifico).NoSync();
-            return (DomainEvent)AlteracaoRealizada.Corretamente;
+            return AlteracaoRealizada.Corretamente;
         }, cancellationToken);
     }
 
