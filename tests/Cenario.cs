@@ -63,10 +63,10 @@ internal sealed class Cenario
         return identidade;
     }
 
-    public IdentidadeComponente AdicionarSensorPreciso()
+    public IdentidadeComponente AdicionarSensorPreciso(IdentidadeMicrocontrolador? microcontrolador = null)
     {
         var identidade = new IdentidadeComponente(Guid.NewGuid());
-        Sensores.AdicionarSensorPreciso(Microcontrolador, new SensorPosicaoPreciso(identidade, new ConfiguracaoSensorPosicaoPreciso(2, 20, Origem, 0.2, 0.3, 0.5)));
+        Sensores.AdicionarSensorPreciso(microcontrolador ?? Microcontrolador, new SensorPosicaoPreciso(identidade, new ConfiguracaoSensorPosicaoPreciso(2, 20, Origem, 0.2, 0.3, 0.5)));
         return identidade;
     }
 

@@ -10,6 +10,7 @@ using Solribex.Maquina.Controladores.Mensagens.Veiculo.ControlandoVeiculoNenhum;
 using Solribex.Maquina.Controladores.Mensagens.Veiculo.ControlandoVeiculoPiloto;
 using Solribex.Maquina.Controladores.Modelo.DependencyInversion;
 using Solribex.Maquina.Embarcado.Componentes.Mensagens.ModuloBasico.SensoresPosicao;
+using Solribex.Maquina.Mensagens.ModuloEmbarcado.Microcontroladores.Dados;
 using Solribex.Mathematics.Model.Geographic;
 using static Solribex.Maquina.Cadastro.DominioControlador.Mensagens.ModuloVeiculo.TiposControlador.IdentidadeTipoControladorVeiculo;
 
@@ -114,27 +115,28 @@ public class ControladoresTests
     }
 
     [Fact]
-    public async Task GuiaSemSensorSoIniciaComReconfigurar()
+    public async Task GuiaSemSensorNaoIniciaNemComReconfigurar()
     {
         var cenario = new Cenario();
 
         Assert.Equal(AvisosVeiculoGuia.ConfiguracaoNaoRealizada, await cenario.IniciarGuia());
+        Assert.Equal(AvisosVeiculoGuia.ConfiguracaoNaoRealizada, await cenario.IniciarGuia(reconfigurar: true));
         Assert.Null(await cenario.Controlador(Guia));
-
-        Assert.Equal(AvisosControlador.Inicializado.Name, (await cenario.IniciarGuia(reconfigurar: true)).Name);
-        Assert.True((await cenario.Controlador(Guia)).Configurado);
     }
 
     [Fact]
-    public async Task NenhumSemSensorIniciaComESemReconfigurar()
+    public async Task NenhumEPilotoSemSensorDoSeuMicrocontroladorSoIniciamSemReconfigurar()
     {
         var cenario = new Cenario();
+        cenario.AdicionarSensorPreciso(new IdentidadeMicrocontrolador(Guid.NewGuid()));
+
+        Assert.Equal(AvisosVeiculoNenhum.ControladorNaoConfigurado, await cenario.IniciarNenhum(reconfigurar: true));
+        Assert.Equal(AvisosVeiculoPiloto.SensorPosicaoNaoConfigurado, await cenario.IniciarPiloto(reconfigurar: true));
+        Assert.Null(await cenario.Controlador(Nenhum));
+        Assert.Null(await cenario.Controlador(Piloto));
 
         Assert.Equal(AvisosControlador.Inicializado.Name, (await cenario.IniciarNenhum()).Name);
         Assert.False((await cenario.Controlador(Nenhum)).Configurado);
-
-        Assert.Equal(AvisosControlador.Inicializado.Name, (await cenario.IniciarNenhum(reconfigurar: true)).Name);
-        Assert.True((await cenario.Controlador(Nenhum)).Configurado);
     }
 
     [Fact]
@@ -172,6 +174,17 @@ public class ControladoresTests
         Assert.Equal(1.7, configurado.Configuracao.Deslocamento.X.Value, 9);
         Assert.Equal(1.7, configurado.Configuracao.Deslocamento.Y.Value, 9);
         Assert.Equal(10, configurado.Configuracao.Frequencia);
+
+        // Without an antenna offset the correction alone is sent; without a correction nothing is sent.
+        registro.Parametros.DeslocamentoAntenaX = registro.Parametros.DeslocamentoAntenaY = null;
+        await RepositorioDispositivoControlandoVeiculo.Alterar(cenario.Provider.GetRequiredService<Bus>(), cenario.Dispositivo, registro, CancellationToken.None);
+        await cenario.IniciarGuia();
+        registro.Parametros.CorrecaoDeRealinhamentoX = null;
+        await RepositorioDispositivoControlandoVeiculo.Alterar(cenario.Provider.GetRequiredService<Bus>(), cenario.Dispositivo, registro, CancellationToken.None);
+
+        Assert.Equal(AvisosControlador.Inicializado.Name, (await cenario.IniciarGuia()).Name);
+        Assert.True((await cenario.Send(new ObterSensorPosicao(cenario.Dispositivo, sensor))).TryGetValue(out configurado, out _));
+        Assert.Equal(0.5, configurado.Configuracao.Deslocamento.X.Value, 9);
     }
 
     [Fact]

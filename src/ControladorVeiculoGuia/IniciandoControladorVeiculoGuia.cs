@@ -87,9 +87,8 @@ namespace Solribex.Maquina.Controladores.CasosDeUso.Veiculo.ControladorVeiculoGu
 			{
 				// configurar componentes
 				var cstConfiguracao = await Configurar(request.Solicitante, dispositivoControlando, cancellationToken).NoSync();
-				// With Reconfigurar set, the flow continues as configured even when Configurar
-				// found no sensor.
-				existenteConfiguracao = cstConfiguracao || request.Reconfigurar;
+				// When Configurar found no sensor, nothing is saved and the controller is not started.
+				existenteConfiguracao = cstConfiguracao;
 				if (!existenteConfiguracao)
 					return AvisosVeiculoGuia.ConfiguracaoNaoRealizada;
 
@@ -137,14 +136,13 @@ namespace Solribex.Maquina.Controladores.CasosDeUso.Veiculo.ControladorVeiculoGu
 			var cstSensorPosicao = await bus.Send(new ObterSensorPosicao(solicitante,
 					dispositivoControlando.ComponenteTeoricoSensorPosicao.IdentidadeComponente), cancellationToken).NoSync();
 			// The offset sent to the sensor on each axis is the realignment correction plus the
-			// antenna offset, e.g. 0.5 m + 1.2 m = 1.7 m. If the antenna offset is null, the
-			// nullable sum is null and GetValueOrDefault makes that axis 0, dropping the
-			// correction too.
+			// antenna offset, e.g. 0.5 m + 1.2 m = 1.7 m. A null antenna offset counts as 0. With
+			// no parameters or no correction the axis is 0, and it is not sent (see below).
 			var pos = new PositionUtm2D(
-					new Length.Metre((dispositivoControlando.Parametros.CorrecaoDeRealinhamentoX!.Value
-							+ dispositivoControlando.Parametros.DeslocamentoAntenaX).GetValueOrDefault()),
-					new Length.Metre((dispositivoControlando.Parametros.CorrecaoDeRealinhamentoY!.Value
-							+ dispositivoControlando.Parametros.DeslocamentoAntenaY).GetValueOrDefault()));
+					new Length.Metre((dispositivoControlando.Parametros?.CorrecaoDeRealinhamentoX
+							+ dispositivoControlando.Parametros?.DeslocamentoAntenaX.GetValueOrDefault()).GetValueOrDefault()),
+					new Length.Metre((dispositivoControlando.Parametros?.CorrecaoDeRealinhamentoY
+							+ dispositivoControlando.Parametros?.DeslocamentoAntenaY.GetValueOrDefault()).GetValueOrDefault()));
 			// The standard sensor lookup runs first. Only if it fails is the same component
 			// identity tried as a precise sensor.
 			if (cstSensorPosicao.TryGetValue(out var sensor, out var avisoSP))

@@ -64,7 +64,6 @@ internal sealed class IniciandoControladorVeiculoNenhum(Bus bus, ServicoControla
         if (!configurado && request.Reconfigurar)
         {
             configurado = await Configurar(request.Solicitante,dc, cancellationToken).NoSync();
-            configurado = configurado || request.Reconfigurar;
             if (!configurado)
                 return AvisosVeiculoNenhum.ControladorNaoConfigurado;
             // The assignment from Configurar changes dc in memory only, so it is saved here,
@@ -120,7 +119,7 @@ internal sealed class IniciandoControladorVeiculoNenhum(Bus bus, ServicoControla
         // precise sensors.
         if (!cstSensoresPosicao.TryGetValue(out SensorPosicao[]? sensoresPosicao, out AvisosSensorPosicao? _) || sensoresPosicao.Length == 0)
         {
-            var cstSensoresPosicaoPreciso = await bus.Send(new ObterTodosSensoresPosicaoPreciso(solicitante,null), cancellationToken).NoSync();
+            var cstSensoresPosicaoPreciso = await bus.Send(new ObterTodosSensoresPosicaoPreciso(solicitante,identidadeMicrocontrolador), cancellationToken).NoSync();
             if (!cstSensoresPosicaoPreciso.TryGetValue(out SensorPosicaoPreciso[]? sensoresPosicaoPreciso, out AvisosSensorPosicaoPreciso? _) || sensoresPosicaoPreciso.Length == 0)
                 return false;
             // The first sensor in the returned list is taken, so which one is assigned depends on

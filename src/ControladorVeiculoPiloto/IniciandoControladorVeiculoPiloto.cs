@@ -100,7 +100,6 @@ internal sealed class IniciandoControladorVeiculoPiloto(
                 request.Solicitante,
                 dispositivoControlando,
                 cancellationToken).NoSync();
-            configurado = configurado || request.Reconfigurar;
             if (!configurado)
             {
                 return AvisosVeiculoPiloto.SensorPosicaoNaoConfigurado;
@@ -193,7 +192,7 @@ internal sealed class IniciandoControladorVeiculoPiloto(
         {
             var cstSensoresPosicaoPreciso = await bus.
                 Send(new ObterTodosSensoresPosicaoPreciso(solicitante,
-                        (IdentidadeMicrocontrolador)null),
+                        identidadeMicrocontrolador),
                     cancellationToken).NoSync();
             // Returns false without touching the record when no precise sensor is available
             // either, so the previous identity is kept.
