@@ -164,9 +164,10 @@ public class ControladoresTests
         var sensor = cenario.AdicionarSensor();
         await cenario.IniciarGuia();
         Assert.True((await RegistroGuardado(cenario, Guia)).TryGetValue(out var registro, out _));
+        Task Guardar() => RepositorioDispositivoControlandoVeiculo.Alterar(cenario.Provider.GetRequiredService<Bus>(), cenario.Dispositivo, registro, CancellationToken.None);
         registro.Parametros.CorrecaoDeRealinhamentoX = registro.Parametros.CorrecaoDeRealinhamentoY = 0.5;
         registro.Parametros.DeslocamentoAntenaX = registro.Parametros.DeslocamentoAntenaY = 1.2;
-        await RepositorioDispositivoControlandoVeiculo.Alterar(cenario.Provider.GetRequiredService<Bus>(), cenario.Dispositivo, registro, CancellationToken.None);
+        await Guardar();
 
         Assert.Equal(AvisosControlador.Inicializado.Name, (await cenario.IniciarGuia()).Name);
 
@@ -177,10 +178,10 @@ public class ControladoresTests
 
         // Without an antenna offset the correction alone is sent; without a correction nothing is sent.
         registro.Parametros.DeslocamentoAntenaX = registro.Parametros.DeslocamentoAntenaY = null;
-        await RepositorioDispositivoControlandoVeiculo.Alterar(cenario.Provider.GetRequiredService<Bus>(), cenario.Dispositivo, registro, CancellationToken.None);
+        await Guardar();
         await cenario.IniciarGuia();
         registro.Parametros.CorrecaoDeRealinhamentoX = null;
-        await RepositorioDispositivoControlandoVeiculo.Alterar(cenario.Provider.GetRequiredService<Bus>(), cenario.Dispositivo, registro, CancellationToken.None);
+        await Guardar();
 
         Assert.Equal(AvisosControlador.Inicializado.Name, (await cenario.IniciarGuia()).Name);
         Assert.True((await cenario.Send(new ObterSensorPosicao(cenario.Dispositivo, sensor))).TryGetValue(out configurado, out _));
