@@ -79,7 +79,7 @@ namespace Solribex.Maquina.Controladores.CasosDeUso.Veiculo.ControladorVeiculoGu
 					return aviso;
 			}
 
-			var existenteConfiguracao = await ChegarConfiguracao(request.Solicitante, dispositivoControlando, cancellationToken).NoSync();
+			var existenteConfiguracao = await ChecarConfiguracao(request.Solicitante, dispositivoControlando, cancellationToken).NoSync();
 
 			// Configuration runs when none is found or when the request forces it. A forced run
 			// happens even if the existing one is valid.
@@ -124,7 +124,7 @@ namespace Solribex.Maquina.Controladores.CasosDeUso.Veiculo.ControladorVeiculoGu
 		/// Checks that a position sensor is assigned and reachable, and pushes the current offsets
 		/// to it when both corrections exist.
 		/// </summary>
-		private async Task<bool> ChegarConfiguracao(IdentidadeDispositivo solicitante, DispositivoControlando
+		private async Task<bool> ChecarConfiguracao(IdentidadeDispositivo solicitante, DispositivoControlando
 				<ParametroTipoAplicacaoVeiculo> dispositivoControlando, CancellationToken cancellationToken)
 		{
 			// A record with no position sensor assigned reports no configuration, which sends the
@@ -217,7 +217,7 @@ namespace Solribex.Maquina.Controladores.CasosDeUso.Veiculo.ControladorVeiculoGu
 						dispositivoControlando.Parametros.CorrecaoDeRealinhamentoX is not null &&
 						dispositivoControlando.Parametros.CorrecaoDeRealinhamentoY is not null)
 				{
-					// Unlike ChegarConfiguracao, this first setup sends only the realignment
+					// Unlike ChecarConfiguracao, this first setup sends only the realignment
 					// correction as the offset, without adding the antenna offset.
 					await bus.Send(new ConfigurarSensorPosicaoPreciso(dispositivoControlando.Identidade.IdentidadeDispositivo,
 							dispositivoControlando.ComponenteTeoricoSensorPosicao.IdentidadeComponente,

@@ -57,7 +57,7 @@ internal sealed class IniciandoControladorVeiculoNenhum(Bus bus, ServicoControla
                 return avisosDispositivoControlando;
         }
 
-        var configurado = await ChegarConfiguracao(request.Solicitante, dc,  cancellationToken).NoSync();
+        var configurado = await ChecarConfiguracao(request.Solicitante, dc,  cancellationToken).NoSync();
         // Reconfiguring runs only when the stored sensor no longer resolves and the caller asked
         // for it; otherwise the current setup and its configured flag pass to the controller as
         // they are.
@@ -85,7 +85,7 @@ internal sealed class IniciandoControladorVeiculoNenhum(Bus bus, ServicoControla
     /// Returns true only when the assigned position sensor identity still resolves to an existing
     /// sensor of either kind.
     /// </summary>
-    private async Task<bool> ChegarConfiguracao(IdentidadeDispositivo solicitante, DispositivoControlando<ParametroTipoAplicacaoVeiculo> dispositivoControlando, CancellationToken cancellationToken)
+    private async Task<bool> ChecarConfiguracao(IdentidadeDispositivo solicitante, DispositivoControlando<ParametroTipoAplicacaoVeiculo> dispositivoControlando, CancellationToken cancellationToken)
     {
         // With no sensor assigned there is nothing to check, so the setup counts as not
         // configured.

@@ -87,7 +87,7 @@ internal sealed class IniciandoControladorVeiculoPiloto(
 
         // A configured state means the record names a sensor component and that identity resolves
         // as either a standard or a precise position sensor.
-        var configurado = await ChegarConfiguracao(
+        var configurado = await ChecarConfiguracao(
             request.Solicitante,
             dispositivoControlando,
             cancellationToken).NoSync();
@@ -133,7 +133,7 @@ internal sealed class IniciandoControladorVeiculoPiloto(
     /// it. A failed lookup carries warnings, but they are discarded here and only the boolean is
     /// reported.
     /// </summary>
-    async Task<bool> ChegarConfiguracao(IdentidadeDispositivo solicitante,
+    async Task<bool> ChecarConfiguracao(IdentidadeDispositivo solicitante,
         DispositivoControlando<ParametroTipoAplicacaoVeiculo>
         dispositivoControlando, CancellationToken cancellationToken)
     {
