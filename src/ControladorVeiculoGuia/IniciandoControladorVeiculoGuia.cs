@@ -39,7 +39,7 @@ namespace Solribex.Maquina.Controladores.CasosDeUso.Veiculo.ControladorVeiculoGu
 
 		private readonly ServicoControlador<MetasSensorVeiculo, MetasAlarmeVeiculo, MetasIndicadorVeiculo,
 				ParametroTipoAplicacaoVeiculo, IndicadoresVeiculo, SensoresVeiculo, ComandoVeiculo>
-				repositorioControlador;
+				servicoControlador;
 		private readonly Bus bus;
 		private readonly ServicoControladorEspecificoFabrica<MetasSensorVeiculo, MetasAlarmeVeiculo, MetasIndicadorVeiculo,
 				ParametroTipoAplicacaoVeiculo, IndicadoresVeiculo, SensoresVeiculo, ComandoVeiculo>
@@ -49,9 +49,9 @@ namespace Solribex.Maquina.Controladores.CasosDeUso.Veiculo.ControladorVeiculoGu
 				MetasIndicadorVeiculo, ParametroTipoAplicacaoVeiculo, IndicadoresVeiculo, SensoresVeiculo, ComandoVeiculo>
 				fabricaControladorEspecifico,
 				ServicoControlador<MetasSensorVeiculo, MetasAlarmeVeiculo, MetasIndicadorVeiculo,
-						ParametroTipoAplicacaoVeiculo, IndicadoresVeiculo, SensoresVeiculo, ComandoVeiculo> repositorioControlador)
+						ParametroTipoAplicacaoVeiculo, IndicadoresVeiculo, SensoresVeiculo, ComandoVeiculo> servicoControlador)
 		{
-			this.repositorioControlador = repositorioControlador;
+			this.servicoControlador = servicoControlador;
 			this.bus = bus;
 			this.fabricaControladorEspecifico = fabricaControladorEspecifico;
 		}
@@ -100,7 +100,7 @@ namespace Solribex.Maquina.Controladores.CasosDeUso.Veiculo.ControladorVeiculoGu
 
 			// The controller is built by the factory for the record's own controller type.
 			// existenteConfiguracao tells the initializer whether a configuration is in place.
-			var evento = await repositorioControlador.Inicializar(request.Solicitante, dispositivoControlando, 
+			var evento = await servicoControlador.Inicializar(request.Solicitante, dispositivoControlando, 
 					request.SessaoDoDispositivo, fabricaControladorEspecifico.Criar(dispositivoControlando.Identidade.IdentidadeTipoControlador),
 					existenteConfiguracao, true, true, new Time.Minute(10), new Time.Second(1), false, new Length.Metre(1),
 					new Time.Millisecond(0), true, false, 1, cancellationToken).NoSync();

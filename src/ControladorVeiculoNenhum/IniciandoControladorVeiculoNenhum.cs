@@ -32,7 +32,7 @@ namespace Solribex.Maquina.Controladores.CasosDeUso.Veiculo.ControladorVeiculoNe
 /// Handles a start request for the vehicle controller of type ControlandoVeiculoNenhum, returning
 /// either an early warning from loading the setup or the warnings from starting the controller.
 /// </summary>
-internal sealed class IniciandoControladorVeiculoNenhum(Bus bus, ServicoControladorEspecificoFabrica<MetasSensorVeiculo, MetasAlarmeVeiculo, MetasIndicadorVeiculo,ParametroTipoAplicacaoVeiculo, IndicadoresVeiculo, SensoresVeiculo, ComandoVeiculo> fabricaControladorEspecifico, ServicoControlador<MetasSensorVeiculo, MetasAlarmeVeiculo, MetasIndicadorVeiculo, ParametroTipoAplicacaoVeiculo, IndicadoresVeiculo, SensoresVeiculo, ComandoVeiculo> repositorioControlador)
+internal sealed class IniciandoControladorVeiculoNenhum(Bus bus, ServicoControladorEspecificoFabrica<MetasSensorVeiculo, MetasAlarmeVeiculo, MetasIndicadorVeiculo,ParametroTipoAplicacaoVeiculo, IndicadoresVeiculo, SensoresVeiculo, ComandoVeiculo> fabricaControladorEspecifico, ServicoControlador<MetasSensorVeiculo, MetasAlarmeVeiculo, MetasIndicadorVeiculo, ParametroTipoAplicacaoVeiculo, IndicadoresVeiculo, SensoresVeiculo, ComandoVeiculo> servicoControlador)
                 : CommandHandler<IniciarControlador<AvisosVeiculoNenhum>,AvisosVeiculoNenhum>
 {
     private const IdentidadeTipoControladorVeiculo IdentidadeTipoControlador = IdentidadeTipoControladorVeiculo.Nenhum;
@@ -76,7 +76,7 @@ internal sealed class IniciandoControladorVeiculoNenhum(Bus bus, ServicoControla
         // it matches the type the setup was stored under.
         var controlador = fabricaControladorEspecifico.Criar(dc.Identidade.IdentidadeTipoControlador);
 
-        var iniciado = await repositorioControlador.Inicializar(request.Solicitante, dc, request.SessaoDoDispositivo, controlador, configurado, true, true, null, null, null, null, null, false, false, 1f, cancellationToken).NoSync();
+        var iniciado = await servicoControlador.Inicializar(request.Solicitante, dc, request.SessaoDoDispositivo, controlador, configurado, true, true, null, null, null, null, null, false, false, 1f, cancellationToken).NoSync();
 
         return AdaptadorControlador.CriarAvisosControlador(iniciado);
     }

@@ -35,7 +35,7 @@ internal sealed class IniciandoControladorVeiculoPiloto(
     ServicoControlador<MetasSensorVeiculo,
         MetasAlarmeVeiculo, MetasIndicadorVeiculo,
         ParametroTipoAplicacaoVeiculo, IndicadoresVeiculo,
-        SensoresVeiculo, ComandoVeiculo> repositorioControlador) :
+        SensoresVeiculo, ComandoVeiculo> servicoControlador) :
     CommandHandler<IniciarControlador<AvisosVeiculoPiloto>, AvisosVeiculoPiloto>
 {
     private const IdentidadeTipoControladorVeiculo IdentidadeTipoControlador =
@@ -115,7 +115,7 @@ internal sealed class IniciandoControladorVeiculoPiloto(
         // The specific controller is built from the type held in the record's identity rather than
         // from the Piloto constant, so a record fetched at the top drives which factory branch is
         // used.
-        var domainEvent = await repositorioControlador.Inicializar(
+        var domainEvent = await servicoControlador.Inicializar(
             request.Solicitante,
             dispositivoControlando,
             request.SessaoDoDispositivo,
