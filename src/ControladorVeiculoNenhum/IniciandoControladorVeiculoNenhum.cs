@@ -29,7 +29,7 @@ using IdentidadeDispositivo = Solribex.Dominio.Mensagens.ModuloCapacidade.Dados.
 namespace Solribex.Maquina.Controladores.CasosDeUso.Veiculo.ControladorVeiculoNenhum;
 
 /// <summary>
-/// Handles a start request for the vehicle controller of type ControlandoVeiculoNenhum, returning
+/// Handles a start request for the vehicle controller of type Nenhum, returning
 /// either an early warning from loading the setup or the warnings from starting the controller.
 /// </summary>
 internal sealed class IniciandoControladorVeiculoNenhum(Bus bus, ServicoControladorEspecificoFabrica<MetasSensorVeiculo, MetasAlarmeVeiculo, MetasIndicadorVeiculo,ParametroTipoAplicacaoVeiculo, IndicadoresVeiculo, SensoresVeiculo, ComandoVeiculo> fabricaControladorEspecifico, ServicoControlador<MetasSensorVeiculo, MetasAlarmeVeiculo, MetasIndicadorVeiculo, ParametroTipoAplicacaoVeiculo, IndicadoresVeiculo, SensoresVeiculo, ComandoVeiculo> servicoControlador)
@@ -39,44 +39,44 @@ internal sealed class IniciandoControladorVeiculoNenhum(Bus bus, ServicoControla
 
     public async Task<AvisosVeiculoNenhum> Handle(IniciarControlador<AvisosVeiculoNenhum> request, EventPublisher eventPublisher, CancellationToken cancellationToken)
     {
-        var dispositivoControllList = await RepositorioDispositivoControlandoVeiculo.Obter(bus, request.Solicitante, request.IdentidadeDispositivo, IdentidadeTipoControlador, cancellationToken).NoSync();
-        Result<DispositivoControlando<ParametroTipoAplicacaoVeiculo>, AvisosDispositivoControlando> cstdispositivoControllList;
+        var cstDispositivoControlando = await RepositorioDispositivoControlandoVeiculo.Obter(bus, request.Solicitante, request.IdentidadeDispositivo, IdentidadeTipoControlador, cancellationToken).NoSync();
+        Result<DispositivoControlando<ParametroTipoAplicacaoVeiculo>, AvisosDispositivoControlando> cstNovoDispositivoControlando;
         // An existing controlling setup is used as it is; only when none is found does the handler
         // create one.
-        if (!dispositivoControllList.TryGetValue(out DispositivoControlando<ParametroTipoAplicacaoVeiculo>? dc, out AvisosDispositivoControlando? avisosDispositivoControlando))
+        if (!cstDispositivoControlando.TryGetValue(out DispositivoControlando<ParametroTipoAplicacaoVeiculo>? dispositivoControlando, out AvisosDispositivoControlando? avisosDispositivoControlando))
         {
             // The applying device setup is loaded or created first, and a failure there returns
             // its warnings, so a controlling setup is never created for a device whose applying
             // setup failed.
-            var cstdispositivoPlayList = await RepositorioDispositivoAplicandoVeiculo.ObterOuInicializar(bus, request.Solicitante, request.IdentidadeDispositivo, cancellationToken).NoSync();
-            if (!cstdispositivoPlayList.TryGetValue(out DispositivoAplicando<MetasSensorVeiculo, MetasAlarmeVeiculo, MetasIndicadorVeiculo, ParametroTipoAplicacaoVeiculo>? dp, out AvisosDispositivoAplicando? cstAvisosDispositivoAplicando))
+            var cstDispositivoAplicando = await RepositorioDispositivoAplicandoVeiculo.ObterOuInicializar(bus, request.Solicitante, request.IdentidadeDispositivo, cancellationToken).NoSync();
+            if (!cstDispositivoAplicando.TryGetValue(out DispositivoAplicando<MetasSensorVeiculo, MetasAlarmeVeiculo, MetasIndicadorVeiculo, ParametroTipoAplicacaoVeiculo>? dispositivoAplicando, out AvisosDispositivoAplicando? cstAvisosDispositivoAplicando))
                 return cstAvisosDispositivoAplicando;
             // A new controlling setup starts with a single length of 3 metres.
-            cstdispositivoControllList = await RepositorioDispositivoControlandoVeiculo.ObterOuInicializar(bus, request.Solicitante, request.IdentidadeDispositivo, IdentidadeTipoControlador, new Metre[]{new Metre(3d)}, cancellationToken).NoSync();
-            if (!cstdispositivoControllList.TryGetValue(out dc,out avisosDispositivoControlando))
+            cstNovoDispositivoControlando = await RepositorioDispositivoControlandoVeiculo.ObterOuInicializar(bus, request.Solicitante, request.IdentidadeDispositivo, IdentidadeTipoControlador, new Metre[]{new Metre(3d)}, cancellationToken).NoSync();
+            if (!cstNovoDispositivoControlando.TryGetValue(out dispositivoControlando,out avisosDispositivoControlando))
                 return avisosDispositivoControlando;
         }
 
-        var configurado = await ChecarConfiguracao(request.Solicitante, dc,  cancellationToken).NoSync();
+        var configurado = await ChecarConfiguracao(request.Solicitante, dispositivoControlando,  cancellationToken).NoSync();
         // Reconfiguring runs only when the stored sensor no longer resolves and the caller asked
         // for it; otherwise the current setup and its configured flag pass to the controller as
         // they are.
         if (!configurado && request.Reconfigurar)
         {
-            configurado = await Configurar(request.Solicitante,dc, cancellationToken).NoSync();
+            configurado = await Configurar(request.Solicitante,dispositivoControlando, cancellationToken).NoSync();
             if (!configurado)
                 return AvisosVeiculoNenhum.ControladorNaoConfigurado;
-            // The assignment from Configurar changes dc in memory only, so it is saved here,
+            // The assignment from Configurar changes dispositivoControlando in memory only, so it is saved here,
             // before the controller starts, to keep the stored setup in step with what the
             // controller is given.
-            await RepositorioDispositivoControlandoVeiculo.Alterar(bus, request.Solicitante,dc,  cancellationToken).NoSync();
+            await RepositorioDispositivoControlandoVeiculo.Alterar(bus, request.Solicitante,dispositivoControlando,  cancellationToken).NoSync();
         }
 
         // The controller type comes from the loaded setup rather than the handler's constant, so
         // it matches the type the setup was stored under.
-        var controlador = fabricaControladorEspecifico.Criar(dc.Identidade.IdentidadeTipoControlador);
+        var controlador = fabricaControladorEspecifico.Criar(dispositivoControlando.Identidade.IdentidadeTipoControlador);
 
-        var iniciado = await servicoControlador.Inicializar(request.Solicitante, dc, request.SessaoDoDispositivo, controlador, configurado, true, true, null, null, null, null, null, false, false, 1f, cancellationToken).NoSync();
+        var iniciado = await servicoControlador.Inicializar(request.Solicitante, dispositivoControlando, request.SessaoDoDispositivo, controlador, configurado, true, true, null, null, null, null, null, false, false, 1f, cancellationToken).NoSync();
 
         return AdaptadorControlador.CriarAvisosControlador(iniciado);
     }
