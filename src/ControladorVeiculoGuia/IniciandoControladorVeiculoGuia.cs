@@ -86,9 +86,8 @@ namespace Solribex.Maquina.Controladores.CasosDeUso.Veiculo.ControladorVeiculoGu
 			if (!existenteConfiguracao || request.Reconfigurar)
 			{
 				// configurar componentes
-				var cstConfiguracao = await Configurar(request.Solicitante, dispositivoControlando, cancellationToken).NoSync();
+				existenteConfiguracao = await Configurar(request.Solicitante, dispositivoControlando, cancellationToken).NoSync();
 				// When Configurar found no sensor, nothing is saved and the controller is not started.
-				existenteConfiguracao = cstConfiguracao;
 				if (!existenteConfiguracao)
 					return AvisosVeiculoGuia.ConfiguracaoNaoRealizada;
 
