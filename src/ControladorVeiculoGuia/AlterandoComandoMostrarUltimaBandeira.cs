@@ -16,7 +16,7 @@ internal sealed class AlterandoComandoMostrarUltimaBandeira(ServicoControladorEs
         EventPublisher eventPublisher, CancellationToken cancellationToken)
     {
         // The event publisher is not used; the warning depends only on the returned event.
-        DomainEvent ret = await veiculoFabrica.ComandoMotrarUltimaBandeiraAlterado(request.IdentidadeDispositivoControlando, request.PosicaoBandeira, cancellationToken).NoSync();
+        DomainEvent ret = await veiculoFabrica.ComandoMostrarUltimaBandeiraAlterado(request.IdentidadeDispositivoControlando, request.PosicaoBandeira, cancellationToken).NoSync();
             
         return AdaptadorControlador.CriarAvisosControlador(ret);
     }

@@ -115,7 +115,7 @@ public sealed class ServicoControladorEspecificoVeiculoFabrica(
     /// <summary>
     /// Shows the last flag created, or the given position when there is none.
     /// </summary>
-    public Task<DomainEvent> ComandoMotrarUltimaBandeiraAlterado(IdentidadeDispositivoControlando identidade, Position2D posicaoBandeira, CancellationToken cancellationToken)
+    public Task<DomainEvent> ComandoMostrarUltimaBandeiraAlterado(IdentidadeDispositivoControlando identidade, Position2D posicaoBandeira, CancellationToken cancellationToken)
     {
         return Alterar(identidade, async (_, especifico) =>
         {
